@@ -37,7 +37,7 @@ public enum MixerType
     PassLevel
 }
 
-enum PoolType
+public enum PoolType
 {
     KillPlayer,
     KillExplosion,

@@ -137,6 +137,8 @@ public enum NodeType {
     Rabbit,
     Spider,
     Sword,
+    Ice,
+    Tree,
 }
 
 /// <summary>
@@ -194,4 +196,5 @@ public enum GameSceneType {
     Snow,
     Space,
     Jungle,
+    General,
 }

@@ -69,6 +69,7 @@ public class GameLaunch : MonoBehaviour {
 
             handles.Add(CreateEffectPoolt(PoolType.KillStone, "KillStone"));
             handles.Add(CreateEffectPoolt(PoolType.WinCannon, "WinCannon", 10));
+            handles.Add(CreateEffectPoolt(PoolType.WinExplosion, "WinExplosion", 10));
 
             // Each NodeType except None needs a prefab named after the enum value, registered as a
             // pool of one.

@@ -37,7 +37,7 @@ public class LobbyCameraController : MonoBehaviour
         if (_postBehaviour != null)
         {
             // Post-processing runs only at High; every other quality level turns it off.
-            _postBehaviour.enabled = MonoSingleton<DataSaveManager>.Instance.GameQuality == GameQuality.High;
+            _postBehaviour.enabled = Singleton<PlayerDataManager>.Instance.GameQuality == GameQuality.High;
         }
     }
 

@@ -121,7 +121,7 @@ public class UI_GamePanel : Base_GamePanel
     {
         bool isShowAutoTips = false;
         //简单模式前5关显示Tips
-        if (Singleton<GameManager>.Instance.GameDifficulty == GameDifficulty.Normal &&
+        if (Singleton<GameManager>.Instance.GameDifficulty == GameDifficulty.Base &&
             Singleton<GameManager>.Instance.CurLevel <= 5)
         {
             isShowAutoTips = true;
@@ -133,7 +133,7 @@ public class UI_GamePanel : Base_GamePanel
     private bool IsShowTipsBtn()
     {
         bool isShow = false;
-        if (Singleton<GameManager>.Instance.GameDifficulty == GameDifficulty.Normal)
+        if (Singleton<GameManager>.Instance.GameDifficulty == GameDifficulty.Base)
         {
             isShow = true;
         }
