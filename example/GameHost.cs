@@ -165,11 +165,13 @@ public class GameHost
             }
         }
         var camera = Camera.main;
-        foreach (var collider in UnityEngine.Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled))
-        {
-            var p = camera.WorldToScreenPoint(collider.transform.position);
-            text.AppendLine($"object {collider.name.Replace("(Clone)", "")} at ({p.x:0}, {p.y:0})");
-        }
+        var objects = from collider in UnityEngine.Object.FindObjectsOfType<BoxCollider>()
+                      where collider.enabled
+                      let p = camera.WorldToScreenPoint(collider.transform.position)
+                      orderby -Math.Round(p.y), p.x
+                      group $"{collider.name.Replace("(Clone)", "")} x={p.x:0}" by Math.Round(p.y);
+        foreach (var row in objects)
+            text.AppendLine($"objects at y={row.Key}: {string.Join(", ", row)}");
         foreach (var music in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.loop && s.isPlaying))
             text.AppendLine($"music: {music.clip.name} ({(music.mute ? "muted" : $"volume {music.volume:0.##}")})");
         var sounds = EngineHost.TakeSounds();

@@ -21,7 +21,7 @@ public class GuideMaskManager : MonoSingleton<GuideMaskManager>
         _mask.SetParent(canvas.transform.Find(UILayer.Guide.ToString()), false);
         _mask.sizeDelta = ((RectTransform)canvas.transform).sizeDelta;
         _mask.GetComponent<Image>().color = new Color(0, 0, 0, 0.6f);
-        _hole = (RectTransform)new GameObject("GuideHole", typeof(RectTransform)).transform;
+        _hole = new GameObject("GuideHole", typeof(Image)).GetComponent<Image>().rectTransform;
         _hole.SetParent(_mask, false);
         _mask.gameObject.SetActive(false);
     }

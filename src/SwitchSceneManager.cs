@@ -6,7 +6,7 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Changes scene behind the switch-scene mask: fade in, close the old panels, preload, load, fade out.
+/// Changes scene: closes the old panels, fades the mask in, preloads, loads, fades the mask out.
 /// </summary>
 [MonoSingletonPath("[GameManager]/SwitchSceneManager")]
 public class SwitchSceneManager : MonoSingleton<SwitchSceneManager>
@@ -23,13 +23,15 @@ public class SwitchSceneManager : MonoSingleton<SwitchSceneManager>
 
     private IEnumerator Switch(string sceneName, Action onLoaded, Action onCovered)
     {
-        Singleton<EventManager>.Instance.Send(EventID.LoadingFadeIn, GameConst.SWITCH_SCENE_FADE_IN_TIME);
-        yield return new WaitForSeconds(GameConst.SWITCH_SCENE_FADE_IN_TIME);
+        // The panels open now belong to the old scene; one still loading, such as an ad offer made
+        // with the switch, stays.
         foreach (UILayer layer in Enum.GetValues(typeof(UILayer)))
         {
             MonoSingleton<UIManager>.Instance.CloseByUILevel(layer);
         }
 
+        Singleton<EventManager>.Instance.Send(EventID.LoadingFadeIn, GameConst.SWITCH_SCENE_FADE_IN_TIME);
+        yield return new WaitForSeconds(GameConst.SWITCH_SCENE_FADE_IN_TIME);
         onCovered?.Invoke();
         var handles = new List<AsyncOperationHandle>();
         OnPreloadRes?.Invoke(sceneName, handles);

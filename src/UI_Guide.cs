@@ -37,13 +37,13 @@ public class UI_Guide : Base_Guide
         Finger.color = new Color(1, 1, 1, 1);
         Finger.transform.localScale = Vector3.one;
         Vector2 shadowTargetPos = pos;
-        // Only Right and Down give a swipe; any other direction leaves the finger pressing in
+        // Only Right and Up give a swipe; any other direction leaves the finger pressing in
         // place.
         if (dir == GameDir.Right)
         {
             shadowTargetPos += new Vector2(400f, 0f);
         }
-        else if (dir == GameDir.Down)
+        else if (dir == GameDir.Up)
         {
             shadowTargetPos += new Vector2(0f, 400f);
         }

@@ -13,8 +13,14 @@ public class UI_Setting : Base_Setting
         Slider_Sfx.onValueChanged.AddListener(volume => MonoSingleton<AudioManager>.Instance.SetVolume(volume, AudioType.Sfx));
     }
 
+    private float _openBgmVolume;
+    private float _openSfxVolume;
+
     private void OnEnable()
     {
+        var audioSetting = MonoSingleton<AudioManager>.Instance.GetAudioSetting();
+        _openBgmVolume = audioSetting[AudioType.Bgm].Volume;
+        _openSfxVolume = audioSetting[AudioType.Sfx].Volume;
         RefreshShow();
     }
 
@@ -73,14 +79,15 @@ public class UI_Setting : Base_Setting
     protected override void OnClick_Btn_Close() => RestoreSaved();
 
     /// <summary>
-    /// Reloads the saved settings; refreshing the sliders puts the saved volume back on the music
-    /// that is playing.
+    /// Reloads the saved settings. Volumes are saved only once Sure was pressed, so the sliders go
+    /// back to the volumes the panel opened with, which also resets the music playing.
     /// </summary>
     private void RestoreSaved()
     {
         MonoSingleton<AudioManager>.Instance.Play("UIClick");
         Singleton<PlayerDataManager>.Instance.LoadGameSetting();
-        RefreshShow();
+        Slider_Bgm.value = _openBgmVolume;
+        Slider_Sfx.value = _openSfxVolume;
         Hide();
     }
 }

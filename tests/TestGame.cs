@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,4 +25,43 @@ public static class TestGame
     }
 
     public static string NewSaveFolder() => Directory.CreateTempSubdirectory("board-puzzle-test").FullName;
+
+    public static GameManager Game => Singleton<GameManager>.Instance;
+    public static PlayerDataManager Data => Singleton<PlayerDataManager>.Instance;
+    public static PowerManager Power => MonoSingleton<PowerManager>.Instance;
+    public static GameCoreLogic Core => MonoSingleton<GameCoreLogic>.Instance;
+
+    public static void Click(this GameHost host, string button, float waitSeconds = 0)
+    {
+        Assert.StartsWith("clicked", host.Click(button));
+        host.Wait(waitSeconds);
+    }
+
+    /// <summary>Records Base levels 1..count as passed, through the game's own save call.</summary>
+    public static void PassBaseLevels(int count)
+    {
+        for (int level = 1; level <= count; level++)
+            Data.SaveLevelData(level, GameDifficulty.Base, ResultState.Win);
+    }
+
+    /// <summary>Drags the piece on a cell three cells' width in a direction.</summary>
+    public static void DragCell(this GameHost host, int row, int col, GameDir dir, float waitSeconds = 1)
+    {
+        float x = 120 + 120 * col, y = 1260 - 120 * row;
+        float dx = dir == GameDir.Right ? 360 : dir == GameDir.Left ? -360 : 0;
+        float dy = dir == GameDir.Up ? 360 : dir == GameDir.Down ? -360 : 0;
+        host.Drag(x, y, x + dx, y + dy);
+        host.Wait(waitSeconds);
+    }
+
+    public static BaseNode Cell(int row, int col) => Core.NodeDataMap[row][col];
+
+    /// <summary>Starts a fresh game, then opens the lobby for a player past the first five levels.</summary>
+    public static GameHost StartInLobby()
+    {
+        var host = Start();
+        PassBaseLevels(6);
+        host.Click("Btn_Start", 2);
+        return host;
+    }
 }
