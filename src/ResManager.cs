@@ -11,14 +11,15 @@ using UnityEngine.UI;
 [MonoSingletonPath("[GameManager]/ResManager")]
 public class ResManager : MonoSingleton<ResManager>
 {
-    private readonly Dictionary<string, AsyncOperationHandle> _handles = new Dictionary<string, AsyncOperationHandle>();
+    private readonly Dictionary<(string, Type), AsyncOperationHandle> _handles = new Dictionary<(string, Type), AsyncOperationHandle>();
 
     public AsyncOperationHandle Load<T>(string address, Action<T> callback = null) where T : UnityEngine.Object
     {
-        if (!_handles.TryGetValue(address, out var handle))
+        // One address may name assets of several types, such as an effect and its sound.
+        if (!_handles.TryGetValue((address, typeof(T)), out var handle))
         {
             handle = Addressables.LoadAssetAsync<T>(address);
-            _handles.Add(address, handle);
+            _handles.Add((address, typeof(T)), handle);
         }
 
         if (callback != null)
