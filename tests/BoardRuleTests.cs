@@ -136,6 +136,39 @@ public class BoardRuleTests
     }
 
     [Fact]
+    public void TheBoxTakenByAnArmedWolfIsALoss()
+    {
+        var host = EmptyBoard();
+        var wolf = Place(NodeType.Wolf, 0, 0);
+        wolf.SetSword(true);
+        Place(NodeType.Finish, 1, 5);
+
+        Move(host, wolf, GameDir.Right);
+        Assert.Same(wolf, Cell(0, 5));
+        host.Wait(3);
+        Assert.Contains("LostTitle", host.Show());
+        Assert.Equal(1, Data.GetLevelData(1, GameDifficulty.Base).LoseNum);
+    }
+
+    [Fact]
+    public void UndoRebuildsTheBoardOfBeforeTheMoveWithItsKilledPieces()
+    {
+        var host = EmptyBoard();
+        var bear = Place(NodeType.Bear, 0, 0);
+        Place(NodeType.Wolf, 1, 4);
+
+        Move(host, bear, GameDir.Right);
+        Assert.Same(bear, Cell(0, 4));
+        Assert.Null(Cell(1, 4));
+        Singleton<EventManager>.Instance.Send(EventID.WithdrawMovement);
+        Assert.Equal(NodeType.Bear, Cell(0, 0).Type);
+        Assert.Equal(NodeType.Wolf, Cell(1, 4).Type);
+        Assert.True(Cell(1, 4).gameObject.activeSelf);
+        Assert.Null(Cell(0, 4));
+        Assert.Equal(0, Game.CurMoveNum);
+    }
+
+    [Fact]
     public void StarsFollowTheTwoStepThresholds()
     {
         EmptyBoard();

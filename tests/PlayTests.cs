@@ -5,15 +5,6 @@ using static TestGame;
 /// <summary>Playing a level from the start: moves, win or loss, result, undo and replay.</summary>
 public class PlayTests
 {
-    /// <summary>A fresh game on Base level 3: hero at (4,1), a wolf at (3,4), the box at (4,6).</summary>
-    private static GameHost StartLevel3()
-    {
-        var host = Start();
-        PassBaseLevels(2);
-        host.Click("Btn_Start", 2);
-        return host;
-    }
-
     [Fact]
     public void LoginStartsTheNextBaseLevelWithItsMusicAndHud()
     {

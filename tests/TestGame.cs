@@ -56,6 +56,15 @@ public static class TestGame
 
     public static BaseNode Cell(int row, int col) => Core.NodeDataMap[row][col];
 
+    /// <summary>A fresh game on Base level 3: hero at (4,1), a wolf at (3,4), the box at (4,6).</summary>
+    public static GameHost StartLevel3()
+    {
+        var host = Start();
+        PassBaseLevels(2);
+        host.Click("Btn_Start", 2);
+        return host;
+    }
+
     /// <summary>Starts a fresh game, then opens the lobby for a player past the first five levels.</summary>
     public static GameHost StartInLobby()
     {
