@@ -237,70 +237,38 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
+        /// <summary>A tween from the value read when it starts to the end value; a float travels as x.</summary>
+        private static Tweener Between(Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration) =>
             new Tweener(duration, () =>
             {
-                var from = target.localPosition;
-                return p => target.localPosition = Vector3.LerpUnclamped(from, endValue, p);
+                var from = get();
+                return p => set(Vector3.LerpUnclamped(from, endValue, p));
             });
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
+            Between(() => target.localPosition, v => target.localPosition = v, endValue, duration);
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
-            new Tweener(duration, () =>
-            {
-                float from = target.position.y;
-                return p =>
-                {
-                    var pos = target.position;
-                    pos.y = from + (endValue - from) * p;
-                    target.position = pos;
-                };
-            });
+            Between(() => new Vector3(target.position.y, 0), v => target.position = new Vector3(target.position.x, v.x, target.position.z),
+                new Vector3(endValue, 0), duration);
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener(duration, () =>
-            {
-                var from = target.localEulerAngles;
-                return p => target.localEulerAngles = Vector3.LerpUnclamped(from, endValue, p);
-            });
+            Between(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            new Tweener(duration, () =>
-            {
-                var from = target.eulerAngles;
-                return p => target.eulerAngles = Vector3.LerpUnclamped(from, endValue, p);
-            });
+            Between(() => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            new Tweener(duration, () =>
-            {
-                var from = target.localScale;
-                return p => target.localScale = Vector3.LerpUnclamped(from, Vector3.one * endValue, p);
-            });
+            Between(() => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
-            new Tweener(duration, () =>
-            {
-                var from = target.anchoredPosition;
-                return p => target.anchoredPosition = Vector2.LerpUnclamped(from, endValue, p);
-            });
+            Between(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration) =>
-            new Tweener(duration, () =>
-            {
-                var from = target.sizeDelta;
-                return p => target.sizeDelta = Vector2.LerpUnclamped(from, endValue, p);
-            });
+            Between(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration) =>
-            new Tweener(duration, () =>
-            {
-                float from = target.color.a;
-                return p =>
-                {
-                    var color = target.color;
-                    color.a = from + (endValue - from) * p;
-                    target.color = color;
-                };
-            });
+            Between(() => new Vector3(target.color.a, 0), v => target.color = new Color(target.color.r, target.color.g, target.color.b, v.x),
+                new Vector3(endValue, 0), duration);
     }
 }

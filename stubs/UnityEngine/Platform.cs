@@ -171,8 +171,6 @@ namespace UnityEngine
                 Hear(clip, 1);
         }
 
-        public void Stop() => isPlaying = false;
-
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) => Hear(oneShot, volumeScale);
 
         private void Hear(AudioClip played, float volumeScale)

@@ -1,6 +1,7 @@
 // Stand-in for Unity UI (uGUI) and its events: UnityEvent, Graphic, Image, RawImage, Button, Slider,
-// ScrollRect, GridLayoutGroup, Canvas and the EventSystem. Nothing is drawn; the host reads the tree
-// and presses buttons itself. Written for this project from its callers; not Unity's code.
+// ScrollRect, GridLayoutGroup, Canvas and the EventSystem; and for TextMeshPro's UI text. Nothing is
+// drawn; the host reads the tree and presses buttons itself. Written for this project from its
+// callers; not Unity's or TextMeshPro's code.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
