@@ -68,12 +68,6 @@ public class AudioManager : MonoSingleton<AudioManager>
     /// </summary>
     public void Play(string clipName, AudioType type = AudioType.Sfx, MixerType mixer = MixerType.None)
     {
-        if (type == AudioType.Bgm)
-        {
-            PlayBgm(clipName);
-            return;
-        }
-
         MonoSingleton<ResManager>.Instance.Load<AudioClip>(clipName, clip => ApplySetting(AudioType.Sfx).PlayOneShot(clip));
     }
 

@@ -80,10 +80,9 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
     }
 
     /// <summary>
-    /// Getting Instance makes the object; this also turns the component on, so its Update runs.
+    /// Callers only need the instance to exist, and getting Instance to call this has made it.
     /// </summary>
     public void Startup()
     {
-        enabled = true;
     }
 }

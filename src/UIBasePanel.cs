@@ -14,7 +14,7 @@ public class UIBasePanel : MonoBehaviour
         _listeners.Add(new KeyValuePair<EventID, EventHandle>(id, handle));
     }
 
-    protected virtual void OnDisable()
+    private void OnDisable()
     {
         foreach (var listener in _listeners)
         {

@@ -27,14 +27,22 @@ public class UI_Tip : Base_Tip
     {
         Text_TipBg.text = (string)param[0];
         Text_TipShow.text = (string)param[0];
-        StopCoroutine(_hideTip);
+        if (_hideTip != null)
+        {
+            StopCoroutine(_hideTip);
+        }
+
         _hideTip = StartCoroutine(ShowFor(Text_TipBg.gameObject, Text_TipShow.gameObject));
     }
 
     private void OnShowDesc(params object[] param)
     {
         Text_Desc.text = (string)param[0];
-        StopCoroutine(_hideDesc);
+        if (_hideDesc != null)
+        {
+            StopCoroutine(_hideDesc);
+        }
+
         _hideDesc = StartCoroutine(ShowFor(DescBg.gameObject));
     }
 

@@ -10,11 +10,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public delegate void DOSetter<in T>(T pNewValue);
+    public enum Ease { Linear, InExpo, InQuint, OutQuint, OutQuad }
 
-    public enum Ease { Unset, Linear, InExpo, InQuint, OutQuint, OutQuad }
-
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { FastBeyond360 }
 
     public abstract class Tween
     {
@@ -162,7 +160,7 @@ namespace DG.Tweening
                 }
                 catch (Exception e)
                 {
-                    // As the plug-in's safe mode does, a failing tween is logged and dropped.
+                    // A failing tween is logged and dropped; the others go on.
                     tween._killed = true;
                     Tweens.Remove(tween);
                     Debug.LogException(e);
@@ -170,7 +168,7 @@ namespace DG.Tweening
             }
         }
 
-        public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration) =>
+        public static Tweener To(Action<float> setter, float startValue, float endValue, float duration) =>
             new Tweener(duration, () => p => setter(startValue + (endValue - startValue) * p));
 
         public static Sequence Sequence() => new Sequence();
@@ -255,7 +253,7 @@ namespace DG.Tweening
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
             Between(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode) =>
             Between(() => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>

@@ -1,12 +1,12 @@
 // Stand-ins for the plug-ins the game links but that no registry serves here: Unity Ads (ready once
-// initialised; Show tells the listeners the ad started and finished), Unity Analytics (records the
-// events), the post-processing stack (plain fields) and the MeshBaker type TextureBlender names.
+// initialised; Show tells the listeners the ad started and finished), Unity Analytics (the events go
+// nowhere), the post-processing stack (plain fields) and the MeshBaker type TextureBlender names.
 // Written for this project from its callers; not the makers' code.
 using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Finished }
 
     public interface IUnityAdsListener
     {
@@ -56,25 +56,17 @@ namespace UnityEngine.Analytics
 {
     public static class AnalyticsEvent
     {
-        /// <summary>Every event sent, as "name: arguments".</summary>
-        public static readonly List<string> Sent = new List<string>();
+        public static void TutorialStart(string tutorialId) { }
 
-        static AnalyticsEvent()
-        {
-            EngineHost.Resets.Add(Sent.Clear);
-        }
+        public static void TutorialStep(int stepIndex) { }
 
-        public static void TutorialStart(string tutorialId) => Sent.Add($"TutorialStart: {tutorialId}");
+        public static void LevelStart(string levelName, int levelIndex) { }
 
-        public static void TutorialStep(int stepIndex) => Sent.Add($"TutorialStep: {stepIndex}");
+        public static void LevelComplete(string levelName, int levelIndex) { }
 
-        public static void LevelStart(string levelName, int levelIndex) => Sent.Add($"LevelStart: {levelName} {levelIndex}");
+        public static void LevelFail(string levelName, int levelIndex) { }
 
-        public static void LevelComplete(string levelName, int levelIndex) => Sent.Add($"LevelComplete: {levelName} {levelIndex}");
-
-        public static void LevelFail(string levelName, int levelIndex) => Sent.Add($"LevelFail: {levelName} {levelIndex}");
-
-        public static void LevelQuit(int levelIndex) => Sent.Add($"LevelQuit: {levelIndex}");
+        public static void LevelQuit(int levelIndex) { }
     }
 }
 

@@ -36,6 +36,20 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheLevelListScrollsTowardTheNewestRowButNotPastTheGridEnd()
+    {
+        var host = Start();
+        PassBaseLevels(4);
+        host.Click("Btn_Start", 2);
+        host.Click("Btn_Menu");
+        host.Click("Btn_SelectLevel");
+
+        // Row 2 holds level 5, but three rows of 200 with 20 between and 20 above and below leave
+        // only 20 to scroll in the 660 high view.
+        Assert.Equal(20, Object.FindObjectsOfType<UI_SelectLevel>()[0].LevelLayout.anchoredPosition.y);
+    }
+
+    [Fact]
     public void TheGameMenuOpensSettingsClosesIsRefusedDuringTheResultAndQuitsToTheLobby()
     {
         var host = Start();

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0, 0);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -29,8 +28,6 @@ namespace UnityEngine
         public int y;
 
         public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-
-        public override string ToString() => $"({x}, {y})";
     }
 
     public struct Vector3
@@ -57,7 +54,14 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
-        public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
+        public Vector3 normalized
+        {
+            get
+            {
+                float length = magnitude;
+                return length > 0 ? this / length : zero;
+            }
+        }
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
@@ -69,16 +73,18 @@ namespace UnityEngine
 
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
 
+        /// <summary>The angle in degrees, from the atan2 of the cross product's length and the dot product.</summary>
         public static float Angle(Vector3 from, Vector3 to)
         {
-            float denominator = from.magnitude * to.magnitude;
-            if (denominator < 1e-15f)
-                return 0;
-            return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1, 1)) * Mathf.Rad2Deg);
+            return (float)(Math.Atan2(Cross(from, to).magnitude, Dot(from, to)) * Mathf.Rad2Deg);
         }
 
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis) =>
-            Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
+        /// <summary>Negative when the cross product points against the axis.</summary>
+        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+        {
+            float angle = Angle(from, to);
+            return Dot(Cross(from, to), axis) < 0 ? -angle : angle;
+        }
 
         public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
@@ -188,15 +194,12 @@ namespace UnityEngine
         public const float Rad2Deg = 180 / PI;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
         public static float Min(float a, float b) => Math.Min(a, b);
-        public static int Min(int a, int b) => Math.Min(a, b);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
-        public static float Sign(float f) => f >= 0 ? 1 : -1;
     }
 
     public static class Random

@@ -27,7 +27,7 @@ namespace UnityEngine
 
         private static bool IsDead(Object o) => o is null || o._destroyed;
 
-        // A destroyed object compares equal to null, as in Unity.
+        // A destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b)
         {
             bool aDead = IsDead(a), bDead = IsDead(b);
@@ -64,14 +64,9 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+    public class ScriptableObject : Object { }
 
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-    }
-
-    /// <summary>Components that Unity only puts on objects with a RectTransform.</summary>
+    /// <summary>Components that give their object a RectTransform.</summary>
     internal interface IRectComponent { }
 
     public sealed class GameObject : Object
@@ -224,8 +219,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -267,8 +260,9 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null)
-                routine._stopped = true;
+            if (routine == null)
+                throw new ArgumentNullException(nameof(routine), "no coroutine to stop");
+            routine._stopped = true;
         }
     }
 }

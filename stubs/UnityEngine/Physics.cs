@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider?.transform;
     }
 
     public abstract class Collider : Component

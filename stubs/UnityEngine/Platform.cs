@@ -8,13 +8,12 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved }
 
     public struct Touch
     {
         public int fingerId;
         public TouchPhase phase;
-        public Vector2 position;
     }
 
     public static class Input
@@ -63,13 +62,12 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Application
@@ -92,10 +90,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild => false;
-
-        public static void Log(object message) => Console.WriteLine(message);
-
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 
         public static void LogError(object message)
         {

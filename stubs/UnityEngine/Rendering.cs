@@ -5,17 +5,17 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { SolidColor }
 
     public enum LightShadows { None, Hard, Soft }
 
-    public enum LightShadowResolution { FromQualitySettings = -1, Low, Medium, High, VeryHigh }
+    public enum LightShadowResolution { Low, Medium, VeryHigh }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 16;
         public RenderTexture targetTexture;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public CameraClearFlags clearFlags;
         public Color backgroundColor;
         public bool allowHDR = true;
         public int cullingMask = -1;
@@ -55,22 +55,17 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public class Texture : Object
-    {
-        public int width;
-        public int height;
-    }
+    public class Texture : Object { }
 
     public class RenderTexture : Texture
     {
-        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture { width = width, height = height, name = "TempBuffer" };
+        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture { name = "TempBuffer" };
 
         public static void ReleaseTemporary(RenderTexture temp) => temp._destroyed = true;
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         [SerializeField]
         private Material _material;
 
@@ -87,20 +82,17 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        private readonly System.Collections.Generic.Dictionary<string, bool> _bools = new System.Collections.Generic.Dictionary<string, bool>();
         public bool applyRootMotion;
 
-        public void SetBool(string name, bool value) => _bools[name] = value;
+        public void SetBool(string name, bool value) { }
 
-        public bool GetBool(string name) => _bools.TryGetValue(name, out var v) && v;
-
-        public void SetTrigger(string name) => _bools[name] = true;
+        public void SetTrigger(string name) { }
     }
 
     public class Light : Behaviour
     {
         public LightShadows shadows;
-        public LightShadowResolution shadowResolution = LightShadowResolution.FromQualitySettings;
+        public LightShadowResolution shadowResolution;
     }
 
     public static class Graphics

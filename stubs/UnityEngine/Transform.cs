@@ -15,8 +15,6 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent { get => _parent; set => SetParent(value); }
-
         public Transform root => _parent == null ? this : _parent.root;
 
         public int childCount => _children.Count;

@@ -17,8 +17,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => _calls.Remove(call);
-
         public void RemoveAllListeners() => _calls.Clear();
 
         public void Invoke()
@@ -33,8 +31,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
-
-        public void RemoveAllListeners() => _calls.Clear();
 
         public void Invoke(T0 arg0)
         {
