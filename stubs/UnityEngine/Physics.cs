@@ -92,8 +92,7 @@ namespace UnityEngine
         private static readonly List<string> Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 
         /// <summary>
-        /// Unity reads user layers from the project's tag manager; here a name gets the next free user
-        /// layer the first time it is asked for.
+        /// A name gets the next free user layer the first time it is asked for.
         /// </summary>
         public static int NameToLayer(string layerName)
         {

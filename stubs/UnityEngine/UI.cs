@@ -126,7 +126,7 @@ namespace UnityEngine.EventSystems
 
 namespace TMPro
 {
-    // Stand-in for TextMeshPro's UI text: the text and its colour.
+    // UI text: the text and its colour.
     public class TextMeshProUGUI : UnityEngine.UI.Graphic
     {
         public string text = "";
