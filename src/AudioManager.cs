@@ -68,7 +68,8 @@ public class AudioManager : MonoSingleton<AudioManager>
     /// </summary>
     public void Play(string clipName, AudioType type = AudioType.Sfx, MixerType mixer = MixerType.None)
     {
-        MonoSingleton<ResManager>.Instance.Load<AudioClip>(clipName, clip => ApplySetting(AudioType.Sfx).PlayOneShot(clip));
+        MonoSingleton<ResManager>.Instance.Load<AudioClip>(clipName,
+            clip => ApplySetting(AudioType.Sfx).PlayOneShot(clip));
     }
 
     public void SetMuteStatus(bool isMute, AudioType type)

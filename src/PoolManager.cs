@@ -10,8 +10,10 @@ using UnityEngine;
 [MonoSingletonPath("[GameManager]/PoolManager")]
 public class PoolManager : MonoSingleton<PoolManager>
 {
-    private readonly Dictionary<string, Func<UnityEngine.Object>> _factories = new Dictionary<string, Func<UnityEngine.Object>>();
-    private readonly Dictionary<string, Stack<UnityEngine.Object>> _pools = new Dictionary<string, Stack<UnityEngine.Object>>();
+    private readonly Dictionary<string, Func<UnityEngine.Object>> _factories =
+        new Dictionary<string, Func<UnityEngine.Object>>();
+    private readonly Dictionary<string, Stack<UnityEngine.Object>> _pools =
+        new Dictionary<string, Stack<UnityEngine.Object>>();
 
     /// <summary>
     /// The first registration makes count objects up front; a later one only replaces the factory.

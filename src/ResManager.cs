@@ -11,7 +11,8 @@ using UnityEngine.UI;
 [MonoSingletonPath("[GameManager]/ResManager")]
 public class ResManager : MonoSingleton<ResManager>
 {
-    private readonly Dictionary<(string, Type), AsyncOperationHandle> _handles = new Dictionary<(string, Type), AsyncOperationHandle>();
+    private readonly Dictionary<(string, Type), AsyncOperationHandle> _handles =
+        new Dictionary<(string, Type), AsyncOperationHandle>();
 
     public AsyncOperationHandle Load<T>(string address, Action<T> callback = null) where T : UnityEngine.Object
     {

@@ -45,7 +45,8 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
         {
             if (_instance == null)
             {
-                var path = typeof(T).GetCustomAttribute<MonoSingletonPathAttribute>()?.PathInHierarchy ?? typeof(T).Name;
+                var path = typeof(T).GetCustomAttribute<MonoSingletonPathAttribute>()?.PathInHierarchy
+                    ?? typeof(T).Name;
                 var go = FindOrCreate(path);
                 _instance = go.GetComponent<T>() ?? go.AddComponent<T>();
             }

@@ -6,7 +6,8 @@ using UnityEngine;
 /// </summary>
 public class UIBasePanel : MonoBehaviour
 {
-    private readonly List<KeyValuePair<EventID, EventHandle>> _listeners = new List<KeyValuePair<EventID, EventHandle>>();
+    private readonly List<KeyValuePair<EventID, EventHandle>> _listeners =
+        new List<KeyValuePair<EventID, EventHandle>>();
 
     protected void AddListener(EventID id, EventHandle handle)
     {

@@ -9,7 +9,8 @@ using UnityEngine;
 public class UIManager : MonoSingleton<UIManager>
 {
     private readonly Dictionary<string, UIBasePanel> _panels = new Dictionary<string, UIBasePanel>();
-    private readonly Dictionary<string, List<Action<UIBasePanel>>> _loading = new Dictionary<string, List<Action<UIBasePanel>>>();
+    private readonly Dictionary<string, List<Action<UIBasePanel>>> _loading =
+        new Dictionary<string, List<Action<UIBasePanel>>>();
     private readonly HashSet<string> _ignoreClose = new HashSet<string>();
     private readonly Dictionary<UILayer, Transform> _layers = new Dictionary<UILayer, Transform>();
 

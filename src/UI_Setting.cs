@@ -6,15 +6,17 @@ using UnityEngine;
 /// </summary>
 public class UI_Setting : Base_Setting
 {
+    private float _openBgmVolume;
+    private float _openSfxVolume;
+
     private void Awake()
     {
         InitBtnListener();
-        Slider_Bgm.onValueChanged.AddListener(volume => MonoSingleton<AudioManager>.Instance.SetVolume(volume, AudioType.Bgm));
-        Slider_Sfx.onValueChanged.AddListener(volume => MonoSingleton<AudioManager>.Instance.SetVolume(volume, AudioType.Sfx));
+        Slider_Bgm.onValueChanged.AddListener(volume =>
+            MonoSingleton<AudioManager>.Instance.SetVolume(volume, AudioType.Bgm));
+        Slider_Sfx.onValueChanged.AddListener(volume =>
+            MonoSingleton<AudioManager>.Instance.SetVolume(volume, AudioType.Sfx));
     }
-
-    private float _openBgmVolume;
-    private float _openSfxVolume;
 
     private void OnEnable()
     {
@@ -54,12 +56,35 @@ public class UI_Setting : Base_Setting
         RefreshShow();
     }
 
-    protected override void OnClick_Btn_Low() => ChangeQuality(GameQuality.Low);
-    protected override void OnClick_Btn_Mid() => ChangeQuality(GameQuality.Mid);
-    protected override void OnClick_Btn_High() => ChangeQuality(GameQuality.High);
-    protected override void OnClick_Btn_30Fps() => ChangeFps(GameFps.Low);
-    protected override void OnClick_Btn_45Fps() => ChangeFps(GameFps.Mid);
-    protected override void OnClick_Btn_60Fps() => ChangeFps(GameFps.High);
+    protected override void OnClick_Btn_Low()
+    {
+        ChangeQuality(GameQuality.Low);
+    }
+
+    protected override void OnClick_Btn_Mid()
+    {
+        ChangeQuality(GameQuality.Mid);
+    }
+
+    protected override void OnClick_Btn_High()
+    {
+        ChangeQuality(GameQuality.High);
+    }
+
+    protected override void OnClick_Btn_30Fps()
+    {
+        ChangeFps(GameFps.Low);
+    }
+
+    protected override void OnClick_Btn_45Fps()
+    {
+        ChangeFps(GameFps.Mid);
+    }
+
+    protected override void OnClick_Btn_60Fps()
+    {
+        ChangeFps(GameFps.High);
+    }
 
     protected override void OnClick_Btn_Shock()
     {
@@ -75,8 +100,15 @@ public class UI_Setting : Base_Setting
         Hide();
     }
 
-    protected override void OnClick_Btn_Cancel() => RestoreSaved();
-    protected override void OnClick_Btn_Close() => RestoreSaved();
+    protected override void OnClick_Btn_Cancel()
+    {
+        RestoreSaved();
+    }
+
+    protected override void OnClick_Btn_Close()
+    {
+        RestoreSaved();
+    }
 
     /// <summary>
     /// Reloads the saved settings. Volumes are saved only once Sure was pressed, so the sliders go
