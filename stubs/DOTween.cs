@@ -10,9 +10,19 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InExpo, InQuint, OutQuint, OutQuad }
+    public enum Ease
+    {
+        Linear,
+        InExpo,
+        InQuint,
+        OutQuint,
+        OutQuad
+    }
 
-    public enum RotateMode { FastBeyond360 }
+    public enum RotateMode
+    {
+        FastBeyond360
+    }
 
     public abstract class Tween
     {
@@ -41,6 +51,7 @@ namespace DG.Tweening
                 _started = true;
                 Startup();
             }
+
             Evaluate(_duration <= 0 ? 1 : Math.Min(time / _duration, 1));
         }
 
@@ -55,6 +66,7 @@ namespace DG.Tweening
                 Goto(_duration);
                 Rewind();
             }
+
             Goto(_elapsed);
             return _loops >= 0 && _elapsed >= _duration;
         }
@@ -63,11 +75,16 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.InExpo: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
-                case Ease.InQuint: return t * t * t * t * t;
-                case Ease.OutQuint: return 1 - (float)Math.Pow(1 - t, 5);
-                default: return 1 - (1 - t) * (1 - t);
+                case Ease.Linear:
+                    return t;
+                case Ease.InExpo:
+                    return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
+                case Ease.InQuint:
+                    return t * t * t * t * t;
+                case Ease.OutQuint:
+                    return 1 - (float)Math.Pow(1 - t, 5);
+                default:
+                    return 1 - (1 - t) * (1 - t);
             }
         }
     }
@@ -84,9 +101,15 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
-        internal override void Startup() => _apply = _begin();
+        internal override void Startup()
+        {
+            _apply = _begin();
+        }
 
-        internal override void Evaluate(float progress) => _apply(Eased(_ease, progress));
+        internal override void Evaluate(float progress)
+        {
+            _apply(Eased(_ease, progress));
+        }
     }
 
     public sealed class Sequence : Tween
@@ -115,46 +138,58 @@ namespace DG.Tweening
         {
             float time = progress * _duration;
             foreach (var (tween, start) in _children)
+            {
                 if (time >= start && !tween._killed)
+                {
                     tween.Goto(time - start);
+                }
+            }
         }
 
         /// <summary>A new loop puts every started child back at its start, last added first.</summary>
         internal override void Rewind()
         {
             for (int i = _children.Count - 1; i >= 0; i--)
+            {
                 if (_children[i].tween._started)
+                {
                     _children[i].tween.Goto(0);
+                }
+            }
         }
     }
 
     public static class DOTween
     {
-        private static readonly List<Tween> Tweens = new List<Tween>();
+        private static readonly List<Tween> _tweens = new List<Tween>();
 
         static DOTween()
         {
             Engine.Updaters.Add(Update);
-            EngineHost.Resets.Add(Tweens.Clear);
+            EngineHost.Resets.Add(_tweens.Clear);
         }
 
-        internal static void Add(Tween tween) => Tweens.Add(tween);
+        internal static void Add(Tween tween)
+        {
+            _tweens.Add(tween);
+        }
 
         private static void Update(float unscaledDeltaTime)
         {
-            foreach (var tween in Tweens.ToArray())
+            foreach (var tween in _tweens.ToArray())
             {
                 if (tween._killed || tween._inSequence)
                 {
-                    Tweens.Remove(tween);
+                    _tweens.Remove(tween);
                     continue;
                 }
+
                 try
                 {
                     if (tween.Advance(tween._unscaled ? unscaledDeltaTime : unscaledDeltaTime * Time.timeScale))
                     {
                         tween._killed = true;
-                        Tweens.Remove(tween);
+                        _tweens.Remove(tween);
                         tween.onComplete?.Invoke();
                     }
                 }
@@ -162,16 +197,21 @@ namespace DG.Tweening
                 {
                     // A failing tween is logged and dropped; the others go on.
                     tween._killed = true;
-                    Tweens.Remove(tween);
+                    _tweens.Remove(tween);
                     Debug.LogException(e);
                 }
             }
         }
 
-        public static Tweener To(Action<float> setter, float startValue, float endValue, float duration) =>
-            new Tweener(duration, () => p => setter(startValue + (endValue - startValue) * p));
+        public static Tweener To(Action<float> setter, float startValue, float endValue, float duration)
+        {
+            return new Tweener(duration, () => p => setter(startValue + (endValue - startValue) * p));
+        }
 
-        public static Sequence Sequence() => new Sequence();
+        public static Sequence Sequence()
+        {
+            return new Sequence();
+        }
     }
 
     public static class TweenSettingsExtensions
@@ -219,7 +259,10 @@ namespace DG.Tweening
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t == null || t._killed)
+            {
                 return;
+            }
+
             t._killed = true;
             if (complete)
             {
@@ -228,45 +271,71 @@ namespace DG.Tweening
             }
         }
 
-        public static bool IsPlaying(this Tween t) => t != null && !t._killed;
+        public static bool IsPlaying(this Tween t)
+        {
+            return t != null && !t._killed;
+        }
 
-        public static T Play<T>(this T t) where T : Tween => t;
+        public static T Play<T>(this T t) where T : Tween
+        {
+            return t;
+        }
     }
 
     public static class ShortcutExtensions
     {
         /// <summary>A tween from the value read when it starts to the end value; a float travels as x.</summary>
-        private static Tweener Between(Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration) =>
-            new Tweener(duration, () =>
+        private static Tweener Between(Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration)
+        {
+            return new Tweener(duration, () =>
             {
                 var from = get();
                 return p => set(Vector3.LerpUnclamped(from, endValue, p));
             });
+        }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
-            Between(() => target.localPosition, v => target.localPosition = v, endValue, duration);
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return Between(() => target.localPosition, v => target.localPosition = v, endValue, duration);
+        }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
-            Between(() => new Vector3(target.position.y, 0), v => target.position = new Vector3(target.position.x, v.x, target.position.z),
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
+        {
+            return Between(() => new Vector3(target.position.y, 0),
+                v => target.position = new Vector3(target.position.x, v.x, target.position.z),
                 new Vector3(endValue, 0), duration);
+        }
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
-            Between(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
+        {
+            return Between(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
+        }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode) =>
-            Between(() => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
+        {
+            return Between(() => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
+        }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            Between(() => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return Between(() => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
+        }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
-            Between(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
+        {
+            return Between(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
+        }
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration) =>
-            Between(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
+        {
+            return Between(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
+        }
 
-        public static Tweener DOFade(this Graphic target, float endValue, float duration) =>
-            Between(() => new Vector3(target.color.a, 0), v => target.color = new Color(target.color.r, target.color.g, target.color.b, v.x),
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            return Between(() => new Vector3(target.color.a, 0),
+                v => target.color = new Color(target.color.r, target.color.g, target.color.b, v.x),
                 new Vector3(endValue, 0), duration);
+        }
     }
 }

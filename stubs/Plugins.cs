@@ -6,7 +6,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Finished }
+    public enum ShowResult
+    {
+        Finished
+    }
 
     public interface IUnityAdsListener
     {
@@ -18,7 +21,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        private static readonly List<IUnityAdsListener> Listeners = new List<IUnityAdsListener>();
+        private static readonly List<IUnityAdsListener> _listeners = new List<IUnityAdsListener>();
         private static bool _initialized;
 
         /// <summary>Stand-in only: a test sets it to false to have no ad to show.</summary>
@@ -28,26 +31,43 @@ namespace UnityEngine.Advertisements
         {
             EngineHost.Resets.Add(() =>
             {
-                Listeners.Clear();
+                _listeners.Clear();
                 _initialized = false;
                 hasFill = true;
             });
         }
 
-        public static void Initialize(string gameId) => _initialized = !string.IsNullOrEmpty(gameId);
+        public static void Initialize(string gameId)
+        {
+            _initialized = !string.IsNullOrEmpty(gameId);
+        }
 
-        public static void AddListener(IUnityAdsListener listener) => Listeners.Add(listener);
+        public static void AddListener(IUnityAdsListener listener)
+        {
+            _listeners.Add(listener);
+        }
 
-        public static bool IsReady(string placementId) => _initialized && hasFill;
+        public static bool IsReady(string placementId)
+        {
+            return _initialized && hasFill;
+        }
 
         public static void Show(string placementId)
         {
             if (!IsReady(placementId))
+            {
                 return;
-            foreach (var listener in Listeners.ToArray())
+            }
+
+            foreach (var listener in _listeners.ToArray())
+            {
                 listener.OnUnityAdsDidStart(placementId);
-            foreach (var listener in Listeners.ToArray())
+            }
+
+            foreach (var listener in _listeners.ToArray())
+            {
                 listener.OnUnityAdsDidFinish(placementId, ShowResult.Finished);
+            }
         }
     }
 }

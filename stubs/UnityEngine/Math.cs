@@ -10,7 +10,11 @@ namespace UnityEngine
         public float x;
         public float y;
 
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
 
         public static Vector2 zero => new Vector2(0, 0);
 
@@ -19,7 +23,10 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
+        public override string ToString()
+        {
+            return $"({x:0.##}, {y:0.##})";
+        }
     }
 
     public struct Vector2Int
@@ -27,7 +34,11 @@ namespace UnityEngine
         public int x;
         public int y;
 
-        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
+        public Vector2Int(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
     }
 
     public struct Vector3
@@ -36,7 +47,13 @@ namespace UnityEngine
         public float y;
         public float z;
 
-        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
         public Vector3(float x, float y) : this(x, y, 0) { }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
@@ -63,15 +80,30 @@ namespace UnityEngine
             }
         }
 
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+        public static float Dot(Vector3 a, Vector3 b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z;
+        }
 
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        public static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        public static Vector3 Scale(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        }
 
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+        public static float Distance(Vector3 a, Vector3 b)
+        {
+            return (a - b).magnitude;
+        }
 
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
+        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+        {
+            return a + (b - a) * t;
+        }
 
         /// <summary>The angle in degrees, from the atan2 of the cross product's length and the dot product.</summary>
         public static float Angle(Vector3 from, Vector3 to)
@@ -86,7 +118,10 @@ namespace UnityEngine
             return Dot(Cross(from, to), axis) < 0 ? -angle : angle;
         }
 
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
+        public override string ToString()
+        {
+            return $"({x:0.##}, {y:0.##}, {z:0.##})";
+        }
     }
 
     public struct Quaternion
@@ -96,7 +131,13 @@ namespace UnityEngine
         public float z;
         public float w;
 
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
@@ -107,10 +148,15 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion Euler(float x, float y, float z) =>
-            AxisAngle(Vector3.up, y) * AxisAngle(Vector3.right, x) * AxisAngle(Vector3.forward, z);
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return AxisAngle(Vector3.up, y) * AxisAngle(Vector3.right, x) * AxisAngle(Vector3.forward, z);
+        }
 
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+        public static Quaternion Euler(Vector3 euler)
+        {
+            return Euler(euler.x, euler.y, euler.z);
+        }
 
         public Vector3 eulerAngles
         {
@@ -131,13 +177,19 @@ namespace UnityEngine
             return degrees < 0 ? degrees + 360 : degrees;
         }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        public static Quaternion Inverse(Quaternion q)
+        {
+            return new Quaternion(-q.x, -q.y, -q.z, q.w);
+        }
 
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-            a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
 
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
@@ -154,7 +206,13 @@ namespace UnityEngine
         public float b;
         public float a;
 
-        public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b, float a = 1)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
 
         public static Color white => new Color(1, 1, 1);
     }
@@ -166,7 +224,13 @@ namespace UnityEngine
         public float width;
         public float height;
 
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
     }
 
     public class RectOffset
@@ -182,9 +246,16 @@ namespace UnityEngine
         public Vector3 origin;
         public Vector3 direction;
 
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
 
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
+        public Vector3 GetPoint(float distance)
+        {
+            return origin + direction * distance;
+        }
     }
 
     public static class Mathf
@@ -193,13 +264,40 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180;
         public const float Rad2Deg = 180 / PI;
 
-        public static float Abs(float f) => Math.Abs(f);
-        public static float Max(float a, float b) => Math.Max(a, b);
-        public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
+        public static float Abs(float f)
+        {
+            return Math.Abs(f);
+        }
+
+        public static float Max(float a, float b)
+        {
+            return Math.Max(a, b);
+        }
+
+        public static int Max(int a, int b)
+        {
+            return Math.Max(a, b);
+        }
+
+        public static float Min(float a, float b)
+        {
+            return Math.Min(a, b);
+        }
+
+        public static int CeilToInt(float f)
+        {
+            return (int)Math.Ceiling(f);
+        }
+
+        public static int FloorToInt(float f)
+        {
+            return (int)Math.Floor(f);
+        }
+
+        public static float Clamp(float value, float min, float max)
+        {
+            return Math.Clamp(value, min, max);
+        }
     }
 
     public static class Random
@@ -207,8 +305,14 @@ namespace UnityEngine
         internal static System.Random _random = new System.Random(1);
 
         /// <summary>An int from min up to but not including max.</summary>
-        public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
+        public static int Range(int min, int max)
+        {
+            return max <= min ? min : _random.Next(min, max);
+        }
 
-        public static float Range(float min, float max) => min + (float)_random.NextDouble() * (max - min);
+        public static float Range(float min, float max)
+        {
+            return min + (float)_random.NextDouble() * (max - min);
+        }
     }
 }

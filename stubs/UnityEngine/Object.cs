@@ -21,45 +21,75 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
 
-        public int GetInstanceID() => _instanceId;
+        public int GetInstanceID()
+        {
+            return _instanceId;
+        }
 
-        public override string ToString() => name;
+        public override string ToString()
+        {
+            return name;
+        }
 
-        private static bool IsDead(Object o) => o is null || o._destroyed;
+        private static bool IsDead(Object o)
+        {
+            return o is null || o._destroyed;
+        }
 
         // A destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b)
         {
-            bool aDead = IsDead(a), bDead = IsDead(b);
+            bool aDead = IsDead(a);
+            bool bDead = IsDead(b);
             if (aDead || bDead)
+            {
                 return aDead && bDead;
+            }
+
             return ReferenceEquals(a, b);
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && IsDead(this);
+        public override bool Equals(object other)
+        {
+            return other is Object o ? this == o : other == null && IsDead(this);
+        }
 
-        public override int GetHashCode() => _instanceId;
+        public override int GetHashCode()
+        {
+            return _instanceId;
+        }
 
         public static implicit operator bool(Object o) => !IsDead(o);
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original);
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return Engine.Clone(original);
+        }
 
-        public static void Destroy(Object obj) => Engine.Destroy(obj);
+        public static void Destroy(Object obj)
+        {
+            Engine.Destroy(obj);
+        }
 
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null)
+            {
                 go.transform.root.gameObject._sceneId = Engine.DontDestroySceneId;
+            }
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
             foreach (var root in Engine.Roots.ToArray())
+            {
                 root.Collect(found, false);
+            }
+
             return found.ToArray();
         }
     }
@@ -79,12 +109,16 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
+        public GameObject() : this("New Game Object")
+        {
+        }
 
         public GameObject(string name, params Type[] components) : this(name, false)
         {
             foreach (var type in components)
+            {
                 AddComponent(type);
+            }
         }
 
         internal GameObject(string name, bool isAsset)
@@ -95,7 +129,9 @@ namespace UnityEngine
             _transform._gameObject = this;
             _components.Add(_transform);
             if (!isAsset)
+            {
                 Engine.AddRoot(this, Engine.ActiveSceneId);
+            }
         }
 
         public Transform transform => _transform;
@@ -107,42 +143,68 @@ namespace UnityEngine
         {
             var parts = path.TrimStart('/').Split(new[] { '/' }, 2);
             foreach (var root in Engine.Roots)
+            {
                 if (root.name == parts[0] && root.activeInHierarchy)
                 {
                     var found = parts.Length == 1 ? root._transform : root._transform.Find(parts[1]);
                     if (found != null && found._gameObject.activeInHierarchy)
+                    {
                         return found._gameObject;
+                    }
                 }
+            }
+
             return null;
         }
 
         public bool activeSelf => _activeSelf;
 
-        public bool activeInHierarchy => _activeSelf && (_transform._parent == null || _transform._parent._gameObject.activeInHierarchy);
+        public bool activeInHierarchy
+        {
+            get
+            {
+                return _activeSelf && (_transform._parent == null || _transform._parent._gameObject.activeInHierarchy);
+            }
+        }
 
         public void SetActive(bool value)
         {
             if (_activeSelf == value)
+            {
                 return;
+            }
+
             bool was = activeInHierarchy;
             _activeSelf = value;
             if (!_isAsset && was != activeInHierarchy)
+            {
                 Engine.PropagateActive(this, !was);
+            }
         }
 
         public T GetComponent<T>()
         {
             foreach (var c in _components)
+            {
                 if (c is T t)
+                {
                     return t;
+                }
+            }
+
             return default;
         }
 
         public Component GetComponent(Type type)
         {
             foreach (var c in _components)
+            {
                 if (type.IsInstanceOfType(c))
+                {
                     return c;
+                }
+            }
+
             return null;
         }
 
@@ -163,29 +225,54 @@ namespace UnityEngine
         internal void Collect<T>(List<T> found, bool includeInactive)
         {
             if (!includeInactive && !_activeSelf)
+            {
                 return;
+            }
+
             foreach (var c in _components)
+            {
                 if (c is T t)
+                {
                     found.Add(t);
+                }
+            }
+
             foreach (var child in _transform._children)
+            {
                 child._gameObject.Collect(found, includeInactive);
+            }
         }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
 
         public Component AddComponent(Type type)
         {
             if (type == typeof(RectTransform))
+            {
                 return EnsureRect();
+            }
+
             if (typeof(Transform).IsAssignableFrom(type))
+            {
                 return _transform;
+            }
+
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = this;
             if (c is IRectComponent)
+            {
                 EnsureRect();
+            }
+
             _components.Add(c);
             if (!_isAsset && c is MonoBehaviour mb)
+            {
                 Engine.Register(mb);
+            }
+
             return c;
         }
 
@@ -193,14 +280,30 @@ namespace UnityEngine
         internal RectTransform EnsureRect()
         {
             if (_transform is RectTransform rect)
+            {
                 return rect;
+            }
+
             var old = _transform;
-            rect = new RectTransform { _gameObject = this, _parent = old._parent, _localPosition = old._localPosition, _localRotation = old._localRotation, _localScale = old._localScale };
+            rect = new RectTransform
+            {
+                _gameObject = this,
+                _parent = old._parent,
+                _localPosition = old._localPosition,
+                _localRotation = old._localRotation,
+                _localScale = old._localScale
+            };
             rect._children.AddRange(old._children);
             foreach (var child in rect._children)
+            {
                 child._parent = rect;
+            }
+
             if (old._parent != null)
+            {
                 old._parent._children[old._parent._children.IndexOf(old)] = rect;
+            }
+
             _components[0] = rect;
             _transform = rect;
             return rect;
@@ -217,11 +320,20 @@ namespace UnityEngine
 
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
 
-        public T GetComponent<T>() => _gameObject.GetComponent<T>();
+        public T GetComponent<T>()
+        {
+            return _gameObject.GetComponent<T>();
+        }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            return _gameObject.GetComponentInChildren<T>(includeInactive);
+        }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return _gameObject.GetComponentsInChildren<T>(includeInactive);
+        }
     }
 
     public class Behaviour : Component
@@ -235,14 +347,21 @@ namespace UnityEngine
             set
             {
                 if (_enabled == value)
+                {
                     return;
+                }
+
                 _enabled = value;
                 if (this is MonoBehaviour mb && mb._awoken && !_gameObject._isAsset && _gameObject.activeInHierarchy)
                 {
                     if (value)
+                    {
                         Engine.Enable(mb);
+                    }
                     else
+                    {
                         Engine.Disable(mb);
+                    }
                 }
             }
         }
@@ -256,12 +375,18 @@ namespace UnityEngine
         internal bool _started;
         internal bool _startPending;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Engine.StartCoroutine(this, routine);
+        }
 
         public void StopCoroutine(Coroutine routine)
         {
             if (routine == null)
+            {
                 throw new ArgumentNullException(nameof(routine), "no coroutine to stop");
+            }
+
             routine._stopped = true;
         }
     }

@@ -21,8 +21,12 @@ namespace UnityEngine
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            if (!enabled || !gameObject.activeInHierarchy || !Intersect(ray, out var distance) || distance > maxDistance)
+            if (!enabled || !gameObject.activeInHierarchy || !Intersect(ray, out var distance) ||
+                distance > maxDistance)
+            {
                 return false;
+            }
+
             hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = this };
             return true;
         }
@@ -40,29 +44,42 @@ namespace UnityEngine
             var max = -min;
             for (int i = 0; i < 8; i++)
             {
-                var corner = center + Vector3.Scale(size / 2, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+                var corner = center + Vector3.Scale(size / 2,
+                    new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
                 var p = transform.TransformPoint(corner);
                 min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
                 max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
             }
-            float near = 0, far = float.MaxValue;
+
+            float near = 0;
+            float far = float.MaxValue;
             distance = 0;
-            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-            float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
+            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
+            float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
+            float[] lo = { min.x, min.y, min.z };
+            float[] hi = { max.x, max.y, max.z };
             for (int axis = 0; axis < 3; axis++)
             {
                 if (Mathf.Abs(d[axis]) < 1e-8f)
                 {
                     if (o[axis] < lo[axis] || o[axis] > hi[axis])
+                    {
                         return false;
+                    }
+
                     continue;
                 }
-                float t1 = (lo[axis] - o[axis]) / d[axis], t2 = (hi[axis] - o[axis]) / d[axis];
+
+                float t1 = (lo[axis] - o[axis]) / d[axis];
+                float t2 = (hi[axis] - o[axis]) / d[axis];
                 near = Mathf.Max(near, Mathf.Min(t1, t2));
                 far = Mathf.Min(far, Mathf.Max(t1, t2));
                 if (near > far)
+                {
                     return false;
+                }
             }
+
             distance = near;
             return true;
         }
@@ -72,36 +89,45 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance,
+            int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
             bool hit = false;
             foreach (var collider in Object.FindObjectsOfType<Collider>())
-                if ((layerMask & (1 << collider.gameObject.layer)) != 0 && collider.Raycast(ray, out var candidate, maxDistance)
-                    && (!hit || candidate.distance < hitInfo.distance))
+            {
+                if ((layerMask & (1 << collider.gameObject.layer)) != 0 &&
+                    collider.Raycast(ray, out var candidate, maxDistance) &&
+                    (!hit || candidate.distance < hitInfo.distance))
                 {
                     hitInfo = candidate;
                     hit = true;
                 }
+            }
+
             return hit;
         }
     }
 
     public static class LayerMask
     {
-        private static readonly List<string> Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+        private static readonly List<string> _layers = new List<string>
+        {
+            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", ""
+        };
 
         /// <summary>
         /// A name gets the next free user layer the first time it is asked for.
         /// </summary>
         public static int NameToLayer(string layerName)
         {
-            int index = Layers.IndexOf(layerName);
+            int index = _layers.IndexOf(layerName);
             if (index < 0 && !string.IsNullOrEmpty(layerName))
             {
-                Layers.Add(layerName);
-                index = Layers.Count - 1;
+                _layers.Add(layerName);
+                index = _layers.Count - 1;
             }
+
             return index;
         }
 
@@ -109,7 +135,10 @@ namespace UnityEngine
         {
             int mask = 0;
             foreach (var layerName in layerNames)
+            {
                 mask |= 1 << NameToLayer(layerName);
+            }
+
             return mask;
         }
     }

@@ -30,13 +30,25 @@ namespace UnityEngine
 
         public static int touchCount => 0;
 
-        public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index));
+        public static Touch GetTouch(int index)
+        {
+            throw new ArgumentOutOfRangeException(nameof(index));
+        }
 
-        public static bool GetMouseButton(int button) => button == 0 && _pressed;
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && _pressed;
+        }
 
-        public static bool GetMouseButtonDown(int button) => button == 0 && _pressed && !_wasPressed;
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && _pressed && !_wasPressed;
+        }
 
-        public static bool GetMouseButtonUp(int button) => button == 0 && !_pressed && _wasPressed;
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button == 0 && !_pressed && _wasPressed;
+        }
 
         internal static void SetMouse(Vector3 position, bool pressed)
         {
@@ -82,7 +94,8 @@ namespace UnityEngine
         {
             targetFrameRate = -1;
             persistentDataPath = path ?? Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
-                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "board-puzzle");
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    "board-puzzle");
             Directory.CreateDirectory(persistentDataPath);
         }
     }
@@ -97,36 +110,50 @@ namespace UnityEngine
             Console.WriteLine("Error: " + message);
         }
 
-        public static void LogException(Exception exception) => LogError(exception);
+        public static void LogException(Exception exception)
+        {
+            LogError(exception);
+        }
     }
 
     public static class Handheld
     {
         internal static int Vibrations;
 
-        public static void Vibrate() => Vibrations++;
+        public static void Vibrate()
+        {
+            Vibrations++;
+        }
     }
 
     public static class PlayerPrefs
     {
+        private static Store _store = new Store();
+
         private class Store
         {
             public Dictionary<string, int> Ints = new Dictionary<string, int>();
             public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
 
-        private static Store _store = new Store();
-
         private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
         internal static void Reload()
         {
-            _store = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(FilePath)) : new Store();
+            _store = File.Exists(FilePath)
+                ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(FilePath))
+                : new Store();
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => _store.Ints.TryGetValue(key, out var v) ? v : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return _store.Ints.TryGetValue(key, out var v) ? v : defaultValue;
+        }
 
-        public static string GetString(string key, string defaultValue = "") => _store.Strings.TryGetValue(key, out var v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return _store.Strings.TryGetValue(key, out var v) ? v : defaultValue;
+        }
 
         public static void SetInt(string key, int value)
         {
@@ -140,7 +167,10 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(_store, Formatting.Indented));
+        public static void Save()
+        {
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(_store, Formatting.Indented));
+        }
     }
 
     public class AudioClip : Object { }
@@ -162,15 +192,22 @@ namespace UnityEngine
         {
             isPlaying = clip != null;
             if (!loop)
+            {
                 Hear(clip, 1);
+            }
         }
 
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) => Hear(oneShot, volumeScale);
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1)
+        {
+            Hear(oneShot, volumeScale);
+        }
 
         private void Hear(AudioClip played, float volumeScale)
         {
             if (played != null && !mute && volume * volumeScale > 0)
+            {
                 Heard.Add($"{played.name} ({volume * volumeScale:0.##})");
+            }
         }
     }
 }

@@ -26,8 +26,13 @@ namespace UnityEngine
             get
             {
                 foreach (var camera in Object.FindObjectsOfType<Camera>())
+                {
                     if (camera.enabled && camera.gameObject.tag == "MainCamera")
+                    {
                         return camera;
+                    }
+                }
+
                 return null;
             }
         }
@@ -59,9 +64,15 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture { name = "TempBuffer" };
+        public static RenderTexture GetTemporary(int width, int height)
+        {
+            return new RenderTexture { name = "TempBuffer" };
+        }
 
-        public static void ReleaseTemporary(RenderTexture temp) => temp._destroyed = true;
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+            temp._destroyed = true;
+        }
     }
 
     public class Renderer : Component

@@ -13,49 +13,76 @@ namespace UnityEngine
         internal Quaternion _localRotation = Quaternion.identity;
         internal Vector3 _localScale = Vector3.one;
 
-        internal Transform() { }
+        internal Transform()
+        {
+        }
 
         public Transform root => _parent == null ? this : _parent.root;
 
         public int childCount => _children.Count;
 
-        public Transform GetChild(int index) => _children[index];
+        public Transform GetChild(int index)
+        {
+            return _children[index];
+        }
 
         public void SetAsLastSibling()
         {
             if (_parent == null)
+            {
                 return;
+            }
+
             _parent._children.Remove(this);
             _parent._children.Add(this);
         }
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
+        public void SetParent(Transform parent)
+        {
+            SetParent(parent, true);
+        }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == _parent)
+            {
                 return;
+            }
+
             var go = _gameObject;
             bool wasActive = go.activeInHierarchy;
             var worldPos = position;
             var worldRot = rotation;
             int sceneId = root._gameObject._sceneId;
             if (_parent != null)
+            {
                 _parent._children.Remove(this);
+            }
             else
+            {
                 Engine.Roots.Remove(go);
+            }
+
             _parent = parent;
             if (parent != null)
+            {
                 parent._children.Add(this);
+            }
             else if (!go._isAsset)
+            {
                 Engine.AddRoot(go, sceneId);
+            }
+
             if (worldPositionStays)
             {
                 position = worldPos;
                 rotation = worldRot;
             }
+
             if (!go._isAsset && wasActive != go.activeInHierarchy)
+            {
                 Engine.PropagateActive(go, !wasActive);
+            }
         }
 
         /// <summary>Finds a descendant by a slash-separated path of names, inactive ones included.</summary>
@@ -66,9 +93,13 @@ namespace UnityEngine
             {
                 var next = current._children.Find(c => c._gameObject.name == part);
                 if (next == null)
+                {
                     return null;
+                }
+
                 current = next;
             }
+
             return current;
         }
 
@@ -76,7 +107,11 @@ namespace UnityEngine
 
         public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
 
-        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles
+        {
+            get => _localRotation.eulerAngles;
+            set => _localRotation = Quaternion.Euler(value);
+        }
 
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
 

@@ -15,14 +15,22 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> _calls = new List<UnityAction>();
 
-        public void AddListener(UnityAction call) => _calls.Add(call);
+        public void AddListener(UnityAction call)
+        {
+            _calls.Add(call);
+        }
 
-        public void RemoveAllListeners() => _calls.Clear();
+        public void RemoveAllListeners()
+        {
+            _calls.Clear();
+        }
 
         public void Invoke()
         {
             foreach (var call in _calls.ToArray())
+            {
                 call();
+            }
         }
     }
 
@@ -30,12 +38,17 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
-        public void AddListener(UnityAction<T0> call) => _calls.Add(call);
+        public void AddListener(UnityAction<T0> call)
+        {
+            _calls.Add(call);
+        }
 
         public void Invoke(T0 arg0)
         {
             foreach (var call in _calls.ToArray())
+            {
                 call(arg0);
+            }
         }
     }
 }
@@ -88,12 +101,15 @@ namespace UnityEngine.UI
 
         public float value
         {
-            get => _value;
+            get { return _value; }
             set
             {
                 value = Mathf.Clamp(value, minValue, maxValue);
                 if (value == _value)
+                {
                     return;
+                }
+
                 _value = value;
                 onValueChanged.Invoke(value);
             }
@@ -117,10 +133,16 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; private set; }
 
-        private void OnEnable() => current = this;
+        private void OnEnable()
+        {
+            current = this;
+        }
 
         /// <summary>The host passes no touches, so no pointer ever rests on the UI.</summary>
-        public bool IsPointerOverGameObject(int pointerId) => false;
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            return false;
+        }
     }
 }
 
