@@ -35,10 +35,11 @@ public class AdManager : MonoSingleton<AdManager> {
         }
 
         /// <summary>
-        /// The callback runs for every finish result, including skipped and failed views.
+        /// The callback runs only for a view watched to the end, not for a skipped or failed one.
         /// </summary>
         public void OnUnityAdsDidFinish(string placementId, ShowResult showResult) {
-            onAdsFinish?.Invoke();
+            if (showResult == ShowResult.Finished)
+                onAdsFinish?.Invoke();
         }
         public void OnUnityAdsDidStart(string placementId) {
         }

@@ -73,7 +73,10 @@ public class DataSaveManager : MonoSingleton<DataSaveManager>
         var diffPassCollect = _totalPassData[diff];
         foreach (var item in diffPassCollect)
         {
-            star += item.Value.Star;
+            if (item.Value.IsPass)
+            {
+                star += item.Value.Star;
+            }
         }
         return star;
     }

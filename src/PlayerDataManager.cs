@@ -127,8 +127,8 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
     }
 
     /// <summary>
-    /// Sums the best star count of every recorded level; throws if the difficulty has no entry in
-    /// the pass data.
+    /// Sums the best star count of every passed level; throws if the difficulty has no entry in the
+    /// pass data.
     /// </summary>
     public int GetStarNum(GameDifficulty diff)
     {
@@ -136,7 +136,10 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
         var diffData = _totalPassData[diff];
         foreach (var kv in diffData)
         {
-            curStarNum += kv.Value.Star;
+            if (kv.Value.IsPass)
+            {
+                curStarNum += kv.Value.Star;
+            }
         }
 
         return curStarNum;

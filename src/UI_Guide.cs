@@ -18,6 +18,7 @@ public class UI_Guide : Base_Guide
 
     public void HideGuide()
     {
+        sequence.Kill();
         Finger.gameObject.SetActive(false);
         Text_GuideTips.gameObject.SetActive(false);
     }

@@ -98,16 +98,13 @@ public class UI_ResultPanel : Base_ResultPanel
 			return;
 		}
 
-		// Stamina for the next level is spent even when the current level is the last one and the
-		// player is sent to the lobby instead.
-		MonoSingleton<PowerManager>.Instance.SubPower(wantPower);
-		
 		if (Singleton<Config_GameLevel>.Instance.IsEndLevel(Singleton<GameManager>.Instance.CurLevel, Singleton<GameManager>.Instance.GameDifficulty))
 		{
 			BackMainScene();
 		}
 		else
 		{
+			MonoSingleton<PowerManager>.Instance.SubPower(wantPower);
 			Singleton<EventManager>.Instance.Send(EventID.PlayNextLevelGame);
 			Hide();
 		}

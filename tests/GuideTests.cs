@@ -24,6 +24,8 @@ public class GuideTests
         Assert.DoesNotContain("Finger", screen);
         host.Wait(1);
         Assert.Contains("GuideHole at (720, 900)", host.Show());
+        host.Wait(0.6f);
+        Assert.Contains("Finger at (720, 1300)", host.Show());
 
         host.DragCell(3, 5, GameDir.Up, 2);
         screen = host.Show();

@@ -100,7 +100,7 @@ public class PlayTests
         Assert.Contains("scene: MainScene", screen);
         Assert.Contains("[Common] UI_Lobby", screen);
         Assert.Contains("music: Lobby", screen);
-        Assert.Equal(power - 5, Power.PowerNum);
+        Assert.Equal(power, Power.PowerNum);
     }
 
     [Fact]

@@ -11,6 +11,8 @@ public class ProgressRuleTests
     public void HardOpensOnceBaseStarsReachTwoPerBaseLevel()
     {
         var host = Start();
+        Data.SaveLevelData(6, GameDifficulty.Base, ResultState.Lose);
+        Assert.Equal(0, Data.GetStarNum(GameDifficulty.Base));
         PassBaseLevels(5);
 
         Assert.False(Data.IsOpenMode(GameDifficulty.Hard, true));
