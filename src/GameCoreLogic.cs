@@ -246,9 +246,9 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
             for (var j = 0; j < 8; j++)
             {
                 NodeDataMap[i].Add(null);
-                var water = WalkContainer.Find(GamePlayUtil.GetWalkFloorName(i, j)).gameObject;
-                var walkRenderer = water.GetComponent<Renderer>();
-                _walkMap[i].Add(water);
+                var walkFloor = WalkContainer.Find(GamePlayUtil.GetWalkFloorName(i, j)).gameObject;
+                var walkRenderer = walkFloor.GetComponent<Renderer>();
+                _walkMap[i].Add(walkFloor);
 
                 // Checkerboard: tiles where row and column have the same parity are dark, for
                 // example (0,0) and (1,1), and (0,1) is light.
@@ -453,19 +453,18 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
     /// </summary>
     public void AddKillList(ref List<NodeKillData> killList, NodeKillData data)
     {
-        // canAdd is true when this victim is already listed, so each node is recorded as dead at
-        // most once.
-        bool canAdd = false;
+        // Each node is recorded as dead at most once.
+        bool isListed = false;
         foreach (var item in killList)
         {
             if (item.DeadNode.GetInstanceID() == data.DeadNode.GetInstanceID())
             {
-                canAdd = true;
+                isListed = true;
                 break;
             }
         }
 
-        if (!canAdd)
+        if (!isListed)
         {
             killList.Add(data);
         }
@@ -711,11 +710,11 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
             MonoSingleton<AudioManager>.Instance.Play("GetBox", AudioType.Sfx);
             Singleton<GameManager>.Instance.SetGameState(GameState.Result);
             Singleton<EventManager>.Instance.Send(EventID.GameWin);
-            var item1 = Singleton<PlayerDataManager>.Instance.GetLevelData(Singleton<GameManager>.Instance.CurLevel,
+            var levelData = Singleton<PlayerDataManager>.Instance.GetLevelData(Singleton<GameManager>.Instance.CurLevel,
                 Singleton<GameManager>.Instance.GameDifficulty);
             // The power bonus is given only when the stored level is not already at 3 stars and
             // this run reached 3. That is 10 power on difficulty 0 and 20 otherwise.
-            if (item1 == null || item1.Star != 3)
+            if (levelData == null || levelData.Star != 3)
             {
                 if (Singleton<GameManager>.Instance.CurStarNum == 3)
                 {
@@ -859,7 +858,7 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
                     }
                 }
 
-                Singleton<GameManager>.Instance.StarStarNeedStepArr = config.StarArr;
+                Singleton<GameManager>.Instance.StarNeedStepArr = config.StarArr;
                 Singleton<GameManager>.Instance.ClearRecordMap();
                 // The history is cleared and the starting layout becomes the first snapshot for
                 // undo.

@@ -15,10 +15,10 @@ public class GameManager : Singleton<GameManager> {
     public List<List<List<NodeBaseInfo>>> MapRecordList = new List<List<List<NodeBaseInfo>>>();
     public int CurMoveNum {
         get {
-            int num = MapRecordList.Count-1;
-            if (num < 0)
-                num = 0;
-            return num;
+            int moveNum = MapRecordList.Count-1;
+            if (moveNum < 0)
+                moveNum = 0;
+            return moveNum;
         }
     }
     /// <summary>
@@ -26,9 +26,9 @@ public class GameManager : Singleton<GameManager> {
     /// </summary>
     public int CurStarNeedStepNum {
         get {
-            foreach (int num in StarStarNeedStepArr) {
-                if (CurMoveNum <= num)
-                    return num;
+            foreach (int needStep in StarNeedStepArr) {
+                if (CurMoveNum <= needStep)
+                    return needStep;
             }
             return 0;
         }
@@ -40,13 +40,13 @@ public class GameManager : Singleton<GameManager> {
     /// </summary>
     public int CurStarNum {
         get {
-            int num = 1;
-            if (CurMoveNum <= StarStarNeedStepArr[0]) {
-                num = 3;
-            } else if (CurMoveNum <= StarStarNeedStepArr[1]) {
-                num = 2;
+            int starNum = 1;
+            if (CurMoveNum <= StarNeedStepArr[0]) {
+                starNum = 3;
+            } else if (CurMoveNum <= StarNeedStepArr[1]) {
+                starNum = 2;
             } 
-            return num;
+            return starNum;
         }
     }
 
@@ -54,7 +54,7 @@ public class GameManager : Singleton<GameManager> {
     /// <summary>
     /// Always returns at least two entries; missing or short data becomes {0, 0}.
     /// </summary>
-    public int[] StarStarNeedStepArr {
+    public int[] StarNeedStepArr {
         get {
             if (_starNeedStepArr == null || _starNeedStepArr.Length < 2)
                 _starNeedStepArr = new int[2];
@@ -73,17 +73,17 @@ public class GameManager : Singleton<GameManager> {
     /// </summary>
     public bool IsPointerOverGameObject {
         get {
-            bool IsPointerOverUIObject = false;
+            bool isPointerOverUIObject = false;
 
             if (Input.touchCount > 0) {
                 if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(0).phase == TouchPhase.Moved) {
                     if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)) {
-                        IsPointerOverUIObject = true;
+                        isPointerOverUIObject = true;
                     }
                 }
             }
 
-            return IsPointerOverUIObject;
+            return isPointerOverUIObject;
         }
     }
 
@@ -96,11 +96,11 @@ public class GameManager : Singleton<GameManager> {
     /// stars costs nothing.
     /// </summary>
     public int GetCostPowerNum(int level, GameDifficulty diff) {
-        int num = diff == GameDifficulty.Base ? 5 : 10;
+        int costPowerNum = diff == GameDifficulty.Base ? 5 : 10;
         PlayLevelData levelData = Singleton<PlayerDataManager>.Instance.GetLevelData(level, diff);
         if (levelData != null && levelData.Star == 3)
-            num = 0;
-        return num;
+            costPowerNum = 0;
+        return costPowerNum;
     }
 
     public void SetGameLevelID(int level) {

@@ -9,11 +9,11 @@ public static class GamePlayUtil
 {
     public static Vector3 GetNodePos(int row, int col)
     {
-        var rowStart = -7f;
-        var colStart = 5f;
+        var colStart = -7f;
+        var rowStart = 5f;
         // Example: row 1, col 3 gives (-7 + 6, 0, 5 - 2) = (-1, 0, 3); rows grow toward negative
         // z.
-        return new(rowStart + col * 2, 0, colStart + row * -2);
+        return new(colStart + col * 2, 0, rowStart + row * -2);
     }
 
 

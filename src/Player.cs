@@ -5,17 +5,17 @@ public class Player : BaseNode
 {
     private void Awake()
     {
-        // Player can take the goal and the sword, and is beaten by a Rabbit.
+        // Player can take the goal and the sword, and spares the Rabbit even when armed.
         var killList = new List<NodeType>
         {
             NodeType.Finish,
             NodeType.Sword,
         };
-        var beKillList = new List<NodeType>
+        var friendList = new List<NodeType>
         {
             NodeType.Rabbit,
         };
-        base.Init(NodeType.Player,true, killList, beKillList);
+        base.Init(NodeType.Player,true, killList, friendList);
     }
 
     private void OnEnable()

@@ -25,13 +25,13 @@ public class UIModelData
 
     private readonly float intervalY = 10f;
 
-    public UIModelData(Camera camera, RawImage rawImage, GameObject model, RenderTexture rt, int _index = -1)
+    public UIModelData(Camera camera, RawImage rawImage, GameObject model, RenderTexture rt, int index = -1)
     {
         Camera = camera;
         RawImage = rawImage;
         Model = model;
         RenderTexture = rt;
-        Index = _index;
+        Index = index;
     }
 
     // 设置大小

@@ -72,8 +72,8 @@ public class UI_GamePanel : Base_GamePanel
     private void ShowPowerNumDesc()
     {
         MonoSingleton<AudioManager>.Instance.Play("UIClick");
-        int resetPowerNum = MonoSingleton<PowerManager>.Instance.PowerNum;
-        Singleton<EventManager>.Instance.Send(EventID.ShowDesc, $"体力值，当前体力 : <color=green>{resetPowerNum}</color>");
+        int curPowerNum = MonoSingleton<PowerManager>.Instance.PowerNum;
+        Singleton<EventManager>.Instance.Send(EventID.ShowDesc, $"体力值，当前体力 : <color=green>{curPowerNum}</color>");
     }
 
     private void RefreshPowerState()

@@ -172,7 +172,7 @@ public class BoardRuleTests
     public void StarsFollowTheTwoStepThresholds()
     {
         EmptyBoard();
-        Game.StarStarNeedStepArr = new[] { 2, 4 };
+        Game.StarNeedStepArr = new[] { 2, 4 };
         int[] stars = new int[6], targets = new int[6];
         for (int moves = 0; moves < 6; moves++)
         {
