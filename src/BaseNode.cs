@@ -264,7 +264,7 @@ public class BaseNode : MonoBehaviour
 
         float dist = Vector3.Distance(curPos, targetPos);
         // Moves at 12 units per second with a floor of 0.2 s; for example 3 units takes 0.25 s.
-        float time = dist / 12;
+        float time = dist / GameConst.GAME_NODE_MOVE_SPEED;
         if (time < 0.2f)
         {
             time = 0.2f;

@@ -160,15 +160,12 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
     /// <returns></returns>
     private IEnumerator CreateGameFade(int level = 0)
     {
-        //加载界面表现时间
-        float fadeInTime = 0.3f;
-        float fadeOutTime = 0.4f;
-        Singleton<EventManager>.Instance.Send(EventID.LoadingFadeIn, fadeInTime);
+        Singleton<EventManager>.Instance.Send(EventID.LoadingFadeIn, GameConst.SWITCH_LEVEL_FADE_IN_TIME);
         // The board is rebuilt only after the fade-in has covered the screen, then the fade-out
         // starts.
-        yield return new WaitForSeconds(fadeInTime);
+        yield return new WaitForSeconds(GameConst.SWITCH_LEVEL_FADE_IN_TIME);
         CreateGame(level);
-        Singleton<EventManager>.Instance.Send(EventID.LoadingFadeOut, fadeOutTime);
+        Singleton<EventManager>.Instance.Send(EventID.LoadingFadeOut, GameConst.SWITCH_LEVEL_FADE_OUT_TIME);
     }
 
     private void CreateGame(int level = 0)
@@ -238,12 +235,12 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
         _darkFloor = new List<Renderer>();
         _lightFloor = new List<Renderer>();
         // Board size is fixed at 6 rows by 8 columns. GetMovePosListByDir and GetAroundNode
-        // hard-code the same bounds.
-        for (var i = 0; i < 6; i++)
+        // use the same bounds.
+        for (var i = 0; i < GameConst.MAX_ROW; i++)
         {
             NodeDataMap.Add(new List<BaseNode>());
             _walkMap.Add(new List<GameObject>());
-            for (var j = 0; j < 8; j++)
+            for (var j = 0; j < GameConst.MAX_COL; j++)
             {
                 NodeDataMap[i].Add(null);
                 var walkFloor = WalkContainer.Find(GamePlayUtil.GetWalkFloorName(i, j)).gameObject;
@@ -319,7 +316,7 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
                 var end = hitInfo.point;
                 var distance = Vector3.Distance(begin, end);
                 // A drag must exceed 0.5 world units on the floor before it counts as a move.
-                if (distance > 0.5f)
+                if (distance > GameConst.TOUCH_MOVE_DISTANCE_VALUE)
                 {
                     var dir = (end - begin);
                     var angle = Vector3.SignedAngle(dir.normalized, transform.forward, transform.up);
@@ -407,7 +404,7 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
 
                 break;
             case GameDir.Right:
-                for (var i = node.Col + 1; i < 8; i++)
+                for (var i = node.Col + 1; i < GameConst.MAX_COL; i++)
                 {
                     var item = new Vector2Int(node.Row, i);
                     list.Add(item);
@@ -423,7 +420,7 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
 
                 break;
             case GameDir.Down:
-                for (var i = node.Row + 1; i < 6; i++)
+                for (var i = node.Row + 1; i < GameConst.MAX_ROW; i++)
                 {
                     var item = new Vector2Int(i, node.Col);
                     list.Add(item);
@@ -713,13 +710,14 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
             var levelData = Singleton<PlayerDataManager>.Instance.GetLevelData(Singleton<GameManager>.Instance.CurLevel,
                 Singleton<GameManager>.Instance.GameDifficulty);
             // The power bonus is given only when the stored level is not already at 3 stars and
-            // this run reached 3. That is 10 power on difficulty 0 and 20 otherwise.
+            // this run reached 3. It is twice the level's stamina cost.
             if (levelData == null || levelData.Star != 3)
             {
                 if (Singleton<GameManager>.Instance.CurStarNum == 3)
                 {
-                    var num = (int)Singleton<GameManager>.Instance.GameDifficulty == 0 ? 5 : 10;
-                    MonoSingleton<PowerManager>.Instance.AddPower(num * 2, false);
+                    var costPowerNum = Singleton<GameManager>.Instance.GameDifficulty == GameDifficulty.Base
+                        ? GameConst.BASE_LEVEL_COST_POWER_NUM : GameConst.HARD_LEVEL_COST_POWER_NUM;
+                    MonoSingleton<PowerManager>.Instance.AddPower(costPowerNum * 2, false);
                     firstPerfect = true;
                 }
             }
@@ -761,7 +759,7 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
     /// </summary>
     private Dictionary<GameDir, BaseNode> GetAroundNode(Vector2Int pos)
     {
-        // Only occupied neighbours inside the 6 by 8 bounds are returned, keyed by direction.
+        // Only occupied neighbours inside the board bounds are returned, keyed by direction.
         var aroundDic = new Dictionary<GameDir, BaseNode>();
         var row = pos.x;
         var col = pos.y;
@@ -774,7 +772,7 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
             }
         }
 
-        if (col < 7)
+        if (col < GameConst.MAX_COL - 1)
         {
             var right = NodeDataMap[row][col + 1];
             if (right != null)
@@ -792,7 +790,7 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
             }
         }
 
-        if (row < 5)
+        if (row < GameConst.MAX_ROW - 1)
         {
             var down = NodeDataMap[row + 1][col];
             if (down != null)

@@ -13,7 +13,6 @@ public class GameLaunch : MonoBehaviour {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         string adGameId = "YOUR_UNITY_ADS_GAME_ID";
-        adGameId = "YOUR_UNITY_ADS_GAME_ID";
         // Ads are initialised only when a game ID is set.
         if (adGameId != "") {
             Advertisement.Initialize(adGameId);

@@ -13,7 +13,8 @@ public static class GamePlayUtil
         var rowStart = 5f;
         // Example: row 1, col 3 gives (-7 + 6, 0, 5 - 2) = (-1, 0, 3); rows grow toward negative
         // z.
-        return new(colStart + col * 2, 0, rowStart + row * -2);
+        return new(colStart + col * GameConst.HORIZONAL_SPACING_DISTANCE, 0,
+            rowStart - row * GameConst.VERTICAL_SPACING_DISTANCE);
     }
 
 

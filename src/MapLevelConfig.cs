@@ -51,10 +51,10 @@ public class MapLevelConfig : ScriptableObject
         if (string.IsNullOrEmpty(_gameMapJson))
         {
             mapData = new List<List<int>>();
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < GameConst.MAX_ROW; i++)
             {
-                mapData.Add(new List<int>(8));
-                for (int j = 0; j < 8; j++)
+                mapData.Add(new List<int>(GameConst.MAX_COL));
+                for (int j = 0; j < GameConst.MAX_COL; j++)
                 {
                     mapData[i].Add((int)NodeType.Grass);
                 }

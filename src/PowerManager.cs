@@ -24,7 +24,7 @@ public class PowerManager : MonoSingleton<PowerManager>
     }
 
     
-    public int CurResumeTime { get; private set; } = 60;
+    public int CurResumeTime { get; private set; } = GameConst.RESUME_POWER_COST_TIME;
 
 
     /// <summary>
@@ -59,7 +59,7 @@ public class PowerManager : MonoSingleton<PowerManager>
         {
             _powerData = new PowerData();
             // A first run starts with 100 stamina, which is the regen cap.
-            _powerData.PowerNum = 100;
+            _powerData.PowerNum = GameConst.GAME_POWER_MAX_NUM;
             SavePowerNum();
         }
         else
@@ -69,12 +69,12 @@ public class PowerManager : MonoSingleton<PowerManager>
             // reach the running countdown. For example 150 s away with 60 s left gives 2+1 and a
             // countdown of 60-30+60=90.
             long spaceTime = GetTimeStamp() - _powerData.SaveTimeStamp;
-            int remainSec = (int) (spaceTime % 60);
-            int addTime = Mathf.FloorToInt(spaceTime / 60);
+            int remainSec = (int) (spaceTime % GameConst.RESUME_POWER_COST_TIME);
+            int addTime = Mathf.FloorToInt(spaceTime / GameConst.RESUME_POWER_COST_TIME);
             if (remainSec >= CurResumeTime)
             {
                 addTime += 1;
-                CurResumeTime = CurResumeTime - remainSec + 60;
+                CurResumeTime = CurResumeTime - remainSec + GameConst.RESUME_POWER_COST_TIME;
             }
             else
             {
@@ -96,14 +96,14 @@ public class PowerManager : MonoSingleton<PowerManager>
         if (string.IsNullOrEmpty(desc))
         {
             // 无体力
-            desc = "观看视频获得 " + 50 + " 体力";
+            desc = "观看视频获得 " + GameConst.AD_RESUME_POWER_NUM + " 体力";
         }
 
         MonoSingleton<AdManager>.Instance.PlayAd(desc, delegate
         {
-            Singleton<EventManager>.Instance.Send(EventID.ShowTip, "恭喜你，获得" + 50 + "体力!");
+            Singleton<EventManager>.Instance.Send(EventID.ShowTip, "恭喜你，获得" + GameConst.AD_RESUME_POWER_NUM + "体力!");
             // The ad reward ignores the cap, so stamina can go past 100.
-            MonoSingleton<PowerManager>.Instance.AddPower(50);
+            MonoSingleton<PowerManager>.Instance.AddPower(GameConst.AD_RESUME_POWER_NUM);
         });
     }
 
@@ -114,7 +114,7 @@ public class PowerManager : MonoSingleton<PowerManager>
         {
             if (isShowAd)
             {
-                MonoSingleton<PowerManager>.Instance.ShowAdResumePower("体力不足，观看视频后，奖励 " + 50 + " 体力");
+                MonoSingleton<PowerManager>.Instance.ShowAdResumePower("体力不足，观看视频后，奖励 " + GameConst.AD_RESUME_POWER_NUM + " 体力");
             }
                 
         }
@@ -133,7 +133,7 @@ public class PowerManager : MonoSingleton<PowerManager>
     /// </summary>
     public void EnableResumePower(bool enable)
     {
-        CurResumeTime = 60;
+        CurResumeTime = GameConst.RESUME_POWER_COST_TIME;
     }
 
     public void SubPower(int power)
@@ -158,16 +158,16 @@ public class PowerManager : MonoSingleton<PowerManager>
 
         if (notOver)
         {
-            if (PowerNum > 100)
+            if (PowerNum > GameConst.GAME_POWER_MAX_NUM)
             {
-                _powerData.PowerNum = Mathf.Max(lastPower, 100);
+                _powerData.PowerNum = Mathf.Max(lastPower, GameConst.GAME_POWER_MAX_NUM);
             }
         }
         
         int curPower = PowerNum;
         // Dropping from the cap to below it restarts the countdown, so regen begins a full minute
         // later.
-        if (lastPower >= 100 && curPower < 100)
+        if (lastPower >= GameConst.GAME_POWER_MAX_NUM && curPower < GameConst.GAME_POWER_MAX_NUM)
         {
             EnableResumePower(true);
         }
@@ -198,13 +198,13 @@ public class PowerManager : MonoSingleton<PowerManager>
     public void PerSecondUpdate()
     {
         // 每秒刷新， 刷新体力回复
-        if (PowerNum < 100)
+        if (PowerNum < GameConst.GAME_POWER_MAX_NUM)
         {
             CurResumeTime--;
             if (CurResumeTime <= 0)
             {
                 AddPower(1);
-                CurResumeTime = 60;
+                CurResumeTime = GameConst.RESUME_POWER_COST_TIME;
             }
             
             Singleton<EventManager>.Instance.Send(EventID.PowerChange);

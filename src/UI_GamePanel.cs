@@ -79,8 +79,8 @@ public class UI_GamePanel : Base_GamePanel
     private void RefreshPowerState()
     {
         // 100 is the energy cap shown; the resume timer only shows below it.
-        Text_PowerNum.text = $"{MonoSingleton<PowerManager>.Instance.PowerNum}<color=#877862>/{100}</color>";
-        Text_ResumeState.gameObject.SetActive(MonoSingleton<PowerManager>.Instance.PowerNum < 100);
+        Text_PowerNum.text = $"{MonoSingleton<PowerManager>.Instance.PowerNum}<color=#877862>/{GameConst.GAME_POWER_MAX_NUM}</color>";
+        Text_ResumeState.gameObject.SetActive(MonoSingleton<PowerManager>.Instance.PowerNum < GameConst.GAME_POWER_MAX_NUM);
         string resumeTimeDesc = StringUtil.GerResumeTime();
         Text_ResumeState.text = resumeTimeDesc;
         Text_ResumeStateShow.text = resumeTimeDesc;
@@ -90,7 +90,7 @@ public class UI_GamePanel : Base_GamePanel
     {
         MonoSingleton<AudioManager>.Instance.Play("UIClick");
         // The 50 is only the text of the offer; the amount granted is decided inside PowerManager.
-        MonoSingleton<PowerManager>.Instance.ShowAdResumePower($"观看视频后，奖励 {50} 体力");
+        MonoSingleton<PowerManager>.Instance.ShowAdResumePower($"观看视频后，奖励 {GameConst.AD_RESUME_POWER_NUM} 体力");
     }
 
     private void ShowStepDesc()
@@ -195,7 +195,7 @@ public class UI_GamePanel : Base_GamePanel
         }
 
         //消耗
-        int costPowerNum = 1;
+        int costPowerNum = GameConst.WITHDRAW_LEVEL_COST_POWER_NUM;
         PlayLevelData playLevelData = Singleton<PlayerDataManager>.Instance.GetLevelData(Singleton<GameManager>.Instance.CurLevel,
             Singleton<GameManager>.Instance.GameDifficulty);
         if (playLevelData != null && playLevelData.Star == 3)

@@ -32,9 +32,9 @@ public class UI_Lobby : Base_Lobby
 	{
 		// The stamina cap shown here is 100, and the recovery timer is only visible while stamina
 		// is below it.
-		Text_PowerNum.text = $"{MonoSingleton<PowerManager>.Instance.PowerNum}<color=#877862>/{100}</color>";
+		Text_PowerNum.text = $"{MonoSingleton<PowerManager>.Instance.PowerNum}<color=#877862>/{GameConst.GAME_POWER_MAX_NUM}</color>";
 		
-		Text_ResumeState.gameObject.SetActive(MonoSingleton<PowerManager>.Instance.PowerNum < 100);
+		Text_ResumeState.gameObject.SetActive(MonoSingleton<PowerManager>.Instance.PowerNum < GameConst.GAME_POWER_MAX_NUM);
 		string resumeTimeStr = StringUtil.GerResumeTime();
 		Text_ResumeState.text = resumeTimeStr;
 		Text_ResumeStateShow.text = resumeTimeStr;
@@ -65,7 +65,7 @@ public class UI_Lobby : Base_Lobby
 		MonoSingleton<AudioManager>.Instance.Play("UIClick");
 		// The prompt text promises 50 stamina; the amount actually granted is decided by
 		// PowerManager.
-		MonoSingleton<PowerManager>.Instance.ShowAdResumePower($"观看视频后，奖励 {50} 体力");
+		MonoSingleton<PowerManager>.Instance.ShowAdResumePower($"观看视频后，奖励 {GameConst.AD_RESUME_POWER_NUM} 体力");
 	}
 
 	protected override void OnClick_Btn_PowerNumDesc()
