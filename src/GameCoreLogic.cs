@@ -715,8 +715,8 @@ public class GameCoreLogic : MonoSingleton<GameCoreLogic>
             {
                 if (Singleton<GameManager>.Instance.CurStarNum == 3)
                 {
-                    var costPowerNum = Singleton<GameManager>.Instance.GameDifficulty == GameDifficulty.Base
-                        ? GameConst.BASE_LEVEL_COST_POWER_NUM : GameConst.HARD_LEVEL_COST_POWER_NUM;
+                    var costPowerNum = Singleton<Config_GameLevel>.Instance.GetCostPowerNum(
+                        Singleton<GameManager>.Instance.GameDifficulty);
                     MonoSingleton<PowerManager>.Instance.AddPower(costPowerNum * 2, false);
                     firstPerfect = true;
                 }

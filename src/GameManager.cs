@@ -96,7 +96,7 @@ public class GameManager : Singleton<GameManager> {
     /// stars costs nothing.
     /// </summary>
     public int GetCostPowerNum(int level, GameDifficulty diff) {
-        int costPowerNum = diff == GameDifficulty.Base ? GameConst.BASE_LEVEL_COST_POWER_NUM : GameConst.HARD_LEVEL_COST_POWER_NUM;
+        int costPowerNum = Singleton<Config_GameLevel>.Instance.GetCostPowerNum(diff);
         PlayLevelData levelData = Singleton<PlayerDataManager>.Instance.GetLevelData(level, diff);
         if (levelData != null && levelData.Star == 3)
             costPowerNum = 0;

@@ -67,8 +67,7 @@ public class UI_ResultPanel : Base_ResultPanel
 
 		// The bonus is 5 for Base and 10 for other difficulties, then doubled, so the text shows
 		// +10 or +20.
-		int addPowerNum = Singleton<GameManager>.Instance.GameDifficulty == GameDifficulty.Base
-			? GameConst.BASE_LEVEL_COST_POWER_NUM : GameConst.HARD_LEVEL_COST_POWER_NUM;
+		int addPowerNum = Singleton<Config_GameLevel>.Instance.GetCostPowerNum(Singleton<GameManager>.Instance.GameDifficulty);
 		addPowerNum *= 2;
 
 		Text_Power.text = "+" + addPowerNum;
